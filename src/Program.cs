@@ -57,7 +57,7 @@ namespace MDBtoCSB
                             chaine = chaine + " ";
                         // Every field is followed by ";", including the last one, so each line
                         // ends with a separator.
-                        chaine = chaine + row[j].ToString() + ";";
+                        chaine = chaine + (row[j].ToString().AsSpan().ContainsAny(";\"\r\n") ? '"' + row[j].ToString().Replace("\"", "\"\"") + '"' : row[j]) + ";";
 
                     }
                         writer.WriteLine(chaine);

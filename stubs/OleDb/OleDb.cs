@@ -1,4 +1,4 @@
-// Stand-in for System.Data.OleDb and Jet 4.0 (Windows only): hands the work on to Debian's mdbtools.
+// Stand-in for System.Data.OleDb and Jet 4.0: hands the work on to Debian's mdbtools.
 using System.Data.Common;
 using System.Diagnostics;
 
@@ -6,7 +6,7 @@ namespace System.Data.OleDb
 {
     public static class OleDbSchemaGuid
     {
-        public static readonly Guid Tables = new Guid("c8b52229-5cf3-11ce-ade5-00aa0044773d");
+        public static readonly Guid Tables;
     }
 
     public class OleDbConnection
@@ -65,7 +65,7 @@ namespace System.Data.OleDb
             connection = selectConnection;
         }
 
-        public int Fill(DataSet dataSet)
+        public void Fill(DataSet dataSet)
         {
             string name = sql[(sql.IndexOf('[') + 1)..^1].Replace("]]", "]");
             string[] records = OleDbConnection.Run("mdb-export", "-Q", "-d", "\x1f", "-R", "\x1e", "-b", "hex",
@@ -79,7 +79,6 @@ namespace System.Data.OleDb
             {
                 table.Rows.Add(records[i].Split('\x1f'));
             }
-            return table.Rows.Count;
         }
     }
 }

@@ -29,7 +29,6 @@ namespace MDBtoCSB
             for (int i = 0; i < schemaTable.Rows.Count; i++)
             {
                 Console.WriteLine("TablesFound:");
-                string nom = (schemaTable.Rows[i]["TABLE_NAME"].ToString());
                 Console.WriteLine(schemaTable.Rows[i]["TABLE_NAME"].ToString());
 
                 DataSet ds = new DataSet();
